@@ -1,0 +1,9 @@
+using VehicleDynamics.ComponentBasedModel;
+
+namespace VehicleDynamics
+{
+    public class ClutchSystemAGX : BaseVehicleComponent, IClutch
+    {
+        public float NormalizedClutch { get; set; } = 1f;
+    }
+}

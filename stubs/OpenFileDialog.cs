@@ -1,0 +1,15 @@
+// Stand-in for the operating system's open-file dialog, which is not here.
+// It answers with the path that the host set as the user's choice, or with none (null).
+namespace SystemDialogs
+{
+    public static class OpenFileDialog
+    {
+        public static string UserChoice;
+
+        public static string Open(string title, string extension)
+        {
+            UnityEngine.Debug.Log("Open file dialog: " + title + " (*." + extension + ")");
+            return UserChoice;
+        }
+    }
+}
