@@ -1,7 +1,9 @@
 using System.Collections.Generic;
 using TellaDor;
+using TellaDor.HUD;
 using TellaDor.Services;
 using UnityEngine;
+using UnityEngine.UI;
 using VehicleDynamics;
 using VehiclePhysics;
 using Xunit;
@@ -52,6 +54,29 @@ namespace TellaDor.Tests
             child.transform.SetParent(parent.transform);
             return child;
         }
+
+        public GameObject Screen;
+
+        public TPanel AddPanel<TPanel, TDescriptor>(out TDescriptor descriptor)
+            where TPanel : AbstractHComponent, new() where TDescriptor : AbstractHComponentDescriptor, new()
+        {
+            if (Screen == null)
+            {
+                Screen = AddRoot("HUD");
+                Screen.AddComponent<HScreen>();
+            }
+
+            var panel = Child(Screen, typeof(TPanel).Name);
+            descriptor = panel.AddComponent<TDescriptor>();
+            return panel.AddComponent<TPanel>();
+        }
+
+        public static Image Image(Component parent) => Child(parent.gameObject, "Image").AddComponent<Image>();
+        public static Text Text(Component parent) => Child(parent.gameObject, "Text").AddComponent<Text>();
+        public static Slider Slider(Component parent) => Child(parent.gameObject, "Slider").AddComponent<Slider>();
+        public static bool Shown(Image image) => image.color.a == 1f;
+
+        public void Write(DataBusKey key, object value) => Resolve<DataBus>().Write(key, value);
 
         public T Resolve<T>() => (T)Container.Resolve(typeof(T));
 

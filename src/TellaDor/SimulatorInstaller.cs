@@ -1,4 +1,7 @@
+using TellaDor.HUD;
 using TellaDor.Services;
+using TellaDor.Services.Telemetry;
+using TellaDor.Storage.Hardwares;
 using UnityEngine;
 using VehicleDynamics;
 using Zenject;
@@ -12,7 +15,11 @@ namespace TellaDor
         {
             var vehicleService = new VehicleService();
             container.BindInstance<IVehicleService>(vehicleService);
+            container.BindInstance<IHardwareStorage>(vehicleService);
             container.BindInstance<ITrafficService>(new TrafficService(vehicleService, GetComponentsInChildren<TrafficLane>()));
+            container.BindInstance<ITelemetryService>(new TelemetryService(vehicleService));
+            container.BindInstance(new DataBus());
+            container.BindInstance<ICoroutineService>(gameObject.AddComponent<CoroutineService>());
         }
     }
 }

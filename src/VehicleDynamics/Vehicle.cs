@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using VehicleDatabase.HardwareStructures;
 using VehicleDynamics.ComponentBasedModel;
 using VehiclePhysics;
 using VehiclePhysics.Specialized;
@@ -11,6 +12,8 @@ namespace VehicleDynamics
     public class Vehicle : MonoBehaviour, IContainer
     {
         [Inject] private IVehicleService _vehicleService;
+
+        public HudData HudData = new HudData();
 
         private readonly List<object> _interiorComponents = new List<object>();
         private BaseVehicleComponent[] _vehicleComponents = new BaseVehicleComponent[0];

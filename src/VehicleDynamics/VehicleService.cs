@@ -1,9 +1,11 @@
 using System;
+using TellaDor.Storage.Hardwares;
 using UnityEngine;
+using VehicleDatabase;
 
 namespace VehicleDynamics
 {
-    public class VehicleService : IVehicleService
+    public class VehicleService : IVehicleService, IHardwareStorage
     {
         private Action _onVehicleReady;
         private bool _isVehicleReady;
@@ -12,6 +14,8 @@ namespace VehicleDynamics
         public event Action OnCompletedSpawn;
 
         public Vehicle MainVehicle { get; private set; }
+
+        public UserVehicleHelper StaticInfo => new UserVehicleHelper(MainVehicle.HudData);
 
         public void SubscribeVehicleReady(Action onVehicleReady)
         {

@@ -1,7 +1,7 @@
 namespace TellaDor.HUD
 {
     using VehicleDynamics;
-    using VehicleDynamics.IsaComponent;
+    using static VehicleDynamics.IsaComponent;
     using UnityEngine;
     using TellaDor.Services.Telemetry;
     using TellaDor.Services;

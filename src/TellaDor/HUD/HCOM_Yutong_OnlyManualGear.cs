@@ -11,7 +11,7 @@ namespace TellaDor.HUD
         HDES_Yutong_OnlyManualGear _descriptor;
         Yutong_OnlyManualGearHandler _gearHandler;
 
-        Hardware.VehicleDatabase.UserVehicleHelper _userVehicleHelper;
+        Hardware.UserVehicleHelper _userVehicleHelper;
 
         private bool _isPreselectedGear;
         public bool IsPreselectedGear { get { return _isPreselectedGear; } set { _isPreselectedGear = value; _gearHandler.IsPreselectedGear = value; } }

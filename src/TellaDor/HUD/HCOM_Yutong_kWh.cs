@@ -17,10 +17,14 @@ namespace TellaDor.HUD{
 
         protected override void SubscribeToBus() {
             base.SubscribeToBus();
+            databus.SubscribeOnChangeValue(DataBusKey.kWh_h, SetkWh_hValue);
+            databus.SubscribeOnChangeValue(DataBusKey.kWh_km, SetkWh_kmValue);
         }
 
         protected override void UnsubscribeToBus() {
             base.UnsubscribeToBus();
+            databus.UnsubscribeOnChangeValue(DataBusKey.kWh_h, SetkWh_hValue);
+            databus.UnsubscribeOnChangeValue(DataBusKey.kWh_km, SetkWh_kmValue);
         }
 
         private void Update() {

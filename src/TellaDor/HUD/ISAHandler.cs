@@ -1,7 +1,7 @@
 namespace TellaDor.HUD
 {
     using System.Collections.Generic;
-    using VehicleDynamics.IsaComponent;
+    using static VehicleDynamics.IsaComponent;
     using TellaDor.Services;
     using UnityEngine.UI;
 
@@ -22,7 +22,7 @@ namespace TellaDor.HUD
         internal void OnISAMode(Mode mode)
         {
             Mode = mode;
-            if (mode == Mode.Off)
+            if (mode == Mode.Deactivate)
             {
                 SetActive(_descriptor.IsaImage, false);
             }

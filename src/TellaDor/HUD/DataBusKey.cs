@@ -1,0 +1,43 @@
+namespace TellaDor.HUD
+{
+    public enum DataBusKey
+    {
+        KeyState,
+        IsEngineRunning,
+        BeamLights,
+        FullBeamLights,
+        PositionLights,
+        LeftBlinkerLights,
+        RightBlinkerLights,
+        FrontFogLights,
+        RearFogLights,
+        WarningLights,
+        FrontWorkLights,
+        BackWorkLights,
+        RotaryLight,
+        HighCoolingLiquidTemperature,
+        LowTransmissionOilTemperature,
+        LowMotorOilPressure,
+        HighMotorOilTemperature,
+        NoFuel,
+        Overheating,
+        HighHydraulicOilTemperature,
+        BatteryFailure,
+        TransmissionBroken,
+        EngineFailure,
+        HandAcceleratorLED,
+        IsAutomatic,
+        AutomaticGear,
+        HandBrake,
+        Gear,
+        GearInSecuencial,
+        IsPreselectedGear,
+        IsGearboxShifting,
+        IsTemporalMode,
+        EnginePower,
+        kWh_h,
+        kWh_km,
+        BatteryLevel,
+        BatteryTemperature
+    }
+}

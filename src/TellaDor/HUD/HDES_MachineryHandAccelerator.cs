@@ -1,0 +1,9 @@
+namespace TellaDor.HUD
+{
+    using UnityEngine.UI;
+
+    public class HDES_MachineryHandAccelerator : AbstractHComponentDescriptor
+    {
+        public Image HandAccelerator;
+    }
+}

@@ -1,0 +1,15 @@
+namespace TellaDor
+{
+    public static class ObjectUtil
+    {
+        public static bool IsNull(object obj)
+        {
+            return obj == null;
+        }
+
+        public static bool IsNotNull(object obj)
+        {
+            return obj != null;
+        }
+    }
+}
