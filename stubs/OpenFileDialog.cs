@@ -6,9 +6,9 @@ namespace SystemDialogs
     {
         public static string UserChoice;
 
-        public static string Open(string title, string extension)
+        public static string Open(string title)
         {
-            UnityEngine.Debug.Log("Open file dialog: " + title + " (*." + extension + ")");
+            UnityEngine.Debug.Log("Open file dialog: " + title);
             return UserChoice;
         }
     }

@@ -55,18 +55,23 @@ namespace TellaDor.Tests
             return child;
         }
 
-        public GameObject Screen;
+        private GameObject _screen;
+
+        public GameObject Screen()
+        {
+            if (_screen == null)
+            {
+                _screen = AddRoot("HUD");
+                _screen.AddComponent<HScreen>();
+            }
+
+            return _screen;
+        }
 
         public TPanel AddPanel<TPanel, TDescriptor>(out TDescriptor descriptor)
             where TPanel : AbstractHComponent, new() where TDescriptor : AbstractHComponentDescriptor, new()
         {
-            if (Screen == null)
-            {
-                Screen = AddRoot("HUD");
-                Screen.AddComponent<HScreen>();
-            }
-
-            var panel = Child(Screen, typeof(TPanel).Name);
+            var panel = Child(Screen(), typeof(TPanel).Name);
             descriptor = panel.AddComponent<TDescriptor>();
             return panel.AddComponent<TPanel>();
         }

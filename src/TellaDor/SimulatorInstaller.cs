@@ -1,6 +1,9 @@
+using TellaDor.Common;
+using TellaDor.Configuration;
 using TellaDor.HUD;
 using TellaDor.Services;
 using TellaDor.Services.Telemetry;
+using TellaDor.Services.TrainingManager;
 using TellaDor.Storage.Hardwares;
 using UnityEngine;
 using VehicleDynamics;
@@ -20,6 +23,12 @@ namespace TellaDor
             container.BindInstance<ITelemetryService>(new TelemetryService(vehicleService));
             container.BindInstance(new DataBus());
             container.BindInstance<ICoroutineService>(gameObject.AddComponent<CoroutineService>());
+            container.BindInstance(new EventHub());
+            container.BindInstance<ILocalizationService>(new LocalizationService());
+            container.BindInstance<IContextService>(new ContextService());
+            container.BindInstance<IConfiguration>(new SimulatorConfiguration());
+            container.BindInstance(new FsmFactory());
+            container.BindInstance<ITrainingManagerGlobalService>(new TrainingManagerGlobalService());
         }
     }
 }

@@ -1,0 +1,14 @@
+using System;
+
+namespace TellaDor.Configuration
+{
+    [Serializable]
+    public class ExerciseParam
+    {
+    }
+
+    [Serializable]
+    public class ExerciseParamValue
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace TellaDor.Configuration
+{
+    public interface IConfiguration
+    {
+    }
+
+    public class SimulatorConfiguration : IConfiguration
+    {
+    }
+}

@@ -1,0 +1,10 @@
+namespace TellaDor.Services
+{
+    public interface IContextService
+    {
+    }
+
+    public class ContextService : IContextService
+    {
+    }
+}
