@@ -14,6 +14,24 @@ namespace TellaDor.Tests
         private const float Quarter = 0.25f;
 
         [Fact]
+        public void DataBusNotifiesOnlyChangesUntilUnsubscribed()
+        {
+            var bus = new DataBus();
+            var seen = new List<object>();
+            System.Action<DataBusObject> onChange = obj => seen.Add(obj.Value);
+            Assert.Equal(0f, bus.Read<float>(DataBusKey.EnginePower));
+
+            bus.SubscribeOnChangeValue(DataBusKey.EnginePower, onChange);
+            bus.Write(DataBusKey.EnginePower, 10f);
+            bus.Write(DataBusKey.EnginePower, 10f);
+            bus.Write(DataBusKey.Gear, 2);
+            bus.UnsubscribeOnChangeValue(DataBusKey.EnginePower, onChange);
+            bus.Write(DataBusKey.EnginePower, 20f);
+            Assert.Equal(new object[] { 10f }, seen);
+            Assert.Equal(20f, bus.Read<float>(DataBusKey.EnginePower));
+        }
+
+        [Fact]
         public void LightsRunLampCheckFollowBusAndBlink()
         {
             var host = new Host();

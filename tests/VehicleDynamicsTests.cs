@@ -9,14 +9,19 @@ namespace TellaDor.Tests
 {
     public class VehicleDynamicsTests
     {
-        [Fact]
-        public void AutoSpeedModeEngagesCruiseAndDropsOutOnBrakeKeyOffAndThrottle()
+        private static (Host, VPDieselElectricController, RigidFrameHaulerBrakes, IAutoSpeedMode) Hauler()
         {
             var host = new Host();
             var hauler = host.AddVehicle<VPDieselElectricController>();
             var brakes = host.VehicleObject.AddComponent<RigidFrameHaulerBrakes>();
             host.Start();
-            var autoSpeed = host.Vehicle.GetInteriorComponent<IAutoSpeedMode>();
+            return (host, hauler, brakes, host.Vehicle.GetInteriorComponent<IAutoSpeedMode>());
+        }
+
+        [Fact]
+        public void AutoSpeedModeEngagesCruiseAndDropsOutOnBrakeKeyOffAndThrottle()
+        {
+            var (host, hauler, brakes, autoSpeed) = Hauler();
 
             autoSpeed.SetSwitch(PreselectionAutoSpeedMode.CruisePreselected);
             autoSpeed.SetAccel();
@@ -54,11 +59,7 @@ namespace TellaDor.Tests
         [Fact]
         public void AutoSpeedModeTurnsOffOnParkingBrakeOnlyWhileEngineDataIsZeroAndBrakesNotBlocked()
         {
-            var host = new Host();
-            var hauler = host.AddVehicle<VPDieselElectricController>();
-            var brakes = host.VehicleObject.AddComponent<RigidFrameHaulerBrakes>();
-            host.Start();
-            var autoSpeed = host.Vehicle.GetInteriorComponent<IAutoSpeedMode>();
+            var (host, hauler, brakes, autoSpeed) = Hauler();
             autoSpeed.SetSwitch(PreselectionAutoSpeedMode.CruisePreselected);
 
             brakes.ParkingBrake = true;
