@@ -5,10 +5,10 @@ namespace VehicleDynamics
 {
     public class CargoAnchorSwitcher : MonoBehaviour
     {
+        // The cargo's configuration at this anchor, as the scene serializes it.
         [Serializable]
         public class Settings
         {
-            public Transform anchorPoint;
         }
 
         public Settings settings = new Settings();
