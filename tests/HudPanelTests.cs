@@ -162,6 +162,9 @@ namespace TellaDor.Tests
             Assert.Equal(new[] { false, false, true, false, false }, descriptor.gears.Select(Host.Shown));
             host.Write(DataBusKey.HandBrake, true);
             Assert.Equal(new[] { false, true, false, false, false }, descriptor.gears.Select(Host.Shown));
+            host.Write(DataBusKey.AutomaticGear, 4);
+            host.Write(DataBusKey.HandBrake, false);
+            Assert.Equal(new[] { true, false, false, false, false }, descriptor.gears.Select(Host.Shown));
         }
 
         [Fact]
@@ -198,9 +201,16 @@ namespace TellaDor.Tests
             Assert.Equal("L", gear.text);
             host.Write(DataBusKey.Gear, 5);
             Assert.Equal("2", gear.text);
+            host.Vehicle.HudData.logear = false;
+            host.Vehicle.HudData.lo2Gear = true;
+            host.Write(DataBusKey.Gear, 0);
+            Assert.Equal("N", gear.text);
 
             host.Write(DataBusKey.IsEngineRunning, false);
             Assert.Equal("", gear.text);
+            host.Write(DataBusKey.Gear, -1);
+            host.Write(DataBusKey.IsEngineRunning, true);
+            Assert.Equal("R", gear.text);
         }
 
         [Fact]

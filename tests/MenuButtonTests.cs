@@ -73,6 +73,7 @@ namespace TellaDor.Tests
             menu.StoreParameter("language", "es");
             button.OnSelect(new BaseEventData());
             Assert.Equal(new[] { "language", "en", "language", "-1" }, published);
+            Assert.Equal("en", button.CurrentParameter.Values[0].Value);
         }
 
         [Fact]
@@ -113,6 +114,8 @@ namespace TellaDor.Tests
             SystemDialogs.OpenFileDialog.UserChoice = "/training/plan.tm";
 
             button.ProcessOnClick();
+            button.OnMove(new AxisEventData { moveDir = MoveDirection.Left });
+            button.RightArrowClick();
             SystemDialogs.OpenFileDialog.UserChoice = null;
             Assert.Equal("/training/plan.tm", ((TrainingManagerGlobalService)host.Resolve<ITrainingManagerGlobalService>()).SelectedFile);
         }

@@ -181,6 +181,14 @@ namespace TellaDor.Tests
             };
             vehicleService.Spawn(host.Vehicle, Vector3.zero, Quaternion.identity);
             Assert.Equal(0f, slopeWhileRespawning);
+
+            var noFrontWheels = new Host();
+            var frontless = noFrontWheels.AddVehicle<VehicleBase>();
+            frontless.wheelState[0] = frontless.wheelState[1] = null;
+            var level = noFrontWheels.VehicleObject.AddComponent<InclinometerController>();
+            noFrontWheels.Start();
+            noFrontWheels.Frames(1);
+            Assert.Equal(0f, level.Grade);
         }
 
         [Fact]

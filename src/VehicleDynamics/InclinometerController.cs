@@ -88,7 +88,7 @@ namespace VehicleDynamics
 
         private void FixedUpdate()
         {
-            if (!_initialized || _vehicleBase.wheelState == null || _vehicleBase.wheelState.Length == 0 || _isRespawnVehicle)
+            if (!_initialized || _vehicleBase.wheelState == null || _vehicleBase.wheelState.Length == 0 || _wheelIndexFront < 0 || _wheelIndexRear < 0 || _isRespawnVehicle)
             {
                 Slope = 0;
                 Grade = 0;

@@ -80,7 +80,7 @@ namespace TellaDor.HUD{
         }
 
         private void SetHandBrake(DataBusObject data) {
-            AutomaticGear = data.Id.Equals(DataBusKey.HandBrake) ? 0 : AutomaticGear;
+            AutomaticGear = data.Id.Equals(DataBusKey.HandBrake) && (bool)data.Value ? 0 : AutomaticGear;
 
             _gearHandler.SetAutomaticGear();
         }

@@ -122,12 +122,12 @@ namespace TellaDor.HUD
 
         private void SetGear(DataBusObject data)
         {
+            Gear = data.Id.Equals(DataBusKey.Gear) ? (int)data.Value : Gear;
+            GearInSecuencial = data.Id.Equals(DataBusKey.GearInSecuencial) ?  (int)data.Value : GearInSecuencial;
+            IsGearboxShifting = data.Id.Equals(DataBusKey.IsGearboxShifting) ? (bool)data.Value : IsGearboxShifting;
+
             if (IsEngineRunning)
             {
-                Gear = data.Id.Equals(DataBusKey.Gear) ? (int)data.Value : Gear;
-                GearInSecuencial = data.Id.Equals(DataBusKey.GearInSecuencial) ?  (int)data.Value : GearInSecuencial;
-                IsGearboxShifting = data.Id.Equals(DataBusKey.IsGearboxShifting) ? (bool)data.Value : IsGearboxShifting;
-
                 _gearHandler.SetGear();
             }
         }

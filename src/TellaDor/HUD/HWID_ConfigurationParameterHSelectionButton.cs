@@ -98,8 +98,7 @@ namespace TellaDor.HUD
                             eventHUB.Publish<ConfigurationParamValue>(currentParameterValue);
                         }
                         else {
-                            currentParameterValue.Value = "-1";
-                            eventHUB.Publish<ConfigurationParamValue>(currentParameterValue);
+                            eventHUB.Publish<ConfigurationParamValue>(new ConfigurationParamValue { Value = "-1", ShowValueAs = currentParameterValue.ShowValueAs });
                         }
                     }
                 }
@@ -173,7 +172,7 @@ namespace TellaDor.HUD
 
         private ConfigurationParamValue NextTeachingPlan()
         {
-            if(currentParameter.Values.Length == 0) {
+            if(currentParameter.Values == null || currentParameter.Values.Length == 0) {
                 return null;
             }
 
@@ -184,7 +183,7 @@ namespace TellaDor.HUD
 
         private ConfigurationParamValue PreviousTeachingPlan()
         {
-            if (currentParameter.Values.Length == 0) {
+            if (currentParameter.Values == null || currentParameter.Values.Length == 0) {
                 return null; 
             }
 

@@ -24,6 +24,7 @@ namespace TellaDor.HUD
             Mode = mode;
             if (mode == Mode.Deactivate)
             {
+                _coroutineService.StopAllCoroutines(this);
                 SetActive(_descriptor.IsaImage, false);
             }
         }

@@ -94,7 +94,7 @@ namespace TellaDor.HUD
                         ledGear.Gear.text = Gear == 1 ? "L" : (currentGearToShow - 1).ToString();
                     }
 
-                    if (_userVehicleHelper.HudData.lo2Gear)
+                    else if (_userVehicleHelper.HudData.lo2Gear)
                     {
                         ledGear.Gear.text = Gear == 1 || Gear == 2 ? "L" : (currentGearToShow - 2).ToString();
                     }
