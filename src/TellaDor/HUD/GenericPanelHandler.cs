@@ -13,7 +13,7 @@ namespace TellaDor.HUD
 
         [Inject] protected DataBus databus;
         [Inject] protected ICoroutineService coroutineService;
-        [Inject] protected IHardwareStorage hak;
+        [Inject] protected IHardwareStorage hardwareStorage;
 
         private readonly Dictionary<DataBusKey, Image> _indicators = new Dictionary<DataBusKey, Image>();
         private bool _isEngineRunning;

@@ -41,14 +41,14 @@ namespace TellaDor.HUD
         public override void InitializeComponent(IHScreen screen, IHComponentDescriptor descriptor) {
             _descriptor = (HDES_Yutong_OnlyManualGear)descriptor;
             base.InitializeComponent(screen, descriptor);
-            hak.SubscribeVehicleReady(OnServiceReady);
+            hardwareStorage.SubscribeVehicleReady(OnServiceReady);
             _gearHandler = new Yutong_OnlyManualGearHandler(_descriptor, _userVehicleHelper, coroutineService);
             Initialized = true;
         }
 
         private void OnServiceReady()
         {
-            _userVehicleHelper = hak.StaticInfo;
+            _userVehicleHelper = hardwareStorage.StaticInfo;
         }
 
         protected override void SetInitialValues()
