@@ -22,11 +22,11 @@ namespace VehicleDynamics
         
         public static Dumper CreateIfDumper(Vehicle vehicle)
         {
-            var hasDumperControl = vehicle.VehicleBase.GetComponent<DumperControl>();
-            if (hasDumperControl != null)
+            var dumperControl = vehicle.VehicleBase.GetComponent<DumperControl>();
+            if (dumperControl != null)
             {
                 var engine = vehicle.GetInteriorComponent<IEngine>();
-                return new Dumper(hasDumperControl, engine);
+                return new Dumper(dumperControl, engine);
             }
 
             return null;
