@@ -56,7 +56,7 @@ namespace TellaDor.HUD
             }
 
             int gearMultiplier = _userVehicleHelper.HudData.multiplier;
-            bool currentGearIsEven = (Math.Abs(Gear) % gearMultiplier == 1);
+            bool currentGearIsOdd = (Math.Abs(Gear) % gearMultiplier == 1);
 
             if (ObjectUtil.IsNotNull(ledGear.ShortGearArrow) && ObjectUtil.IsNotNull(ledGear.LongGearArrow))
             {
@@ -68,12 +68,12 @@ namespace TellaDor.HUD
 
                 else
                 {
-                    SetActive(ledGear.ShortGearArrow, currentGearIsEven && Gear != 0 && !(Gear < 0));
-                    SetActive(ledGear.LongGearArrow, !currentGearIsEven && Gear != 0 && !(Gear < 0));
+                    SetActive(ledGear.ShortGearArrow, currentGearIsOdd && Gear != 0 && !(Gear < 0));
+                    SetActive(ledGear.LongGearArrow, !currentGearIsOdd && Gear != 0 && !(Gear < 0));
                 }
             }
 
-            int currentGearToShow = (currentGearIsEven ? Gear + 1 : Gear) / gearMultiplier;
+            int currentGearToShow = (currentGearIsOdd ? Gear + 1 : Gear) / gearMultiplier;
 
             if (Gear >= 0)
             {
