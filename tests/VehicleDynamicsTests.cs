@@ -306,7 +306,7 @@ namespace TellaDor.Tests
 
             host.Frames(10);
             Assert.Equal(0.22f, lean.LeanInput, 4);
-            Assert.Equal(-0.2f * 7f * 0.5f, bike.wheelState[1].steerAngle, 4);
+            Assert.Equal(-0.2f * lean.maxSteerBackAngle * 0.5f, bike.wheelState[1].steerAngle, 4);
             Assert.Equal(RigidbodyConstraints.FreezeRotationZ, host.VehicleObject.GetComponent<Rigidbody>().constraints);
         }
     }
